@@ -34,9 +34,9 @@ namespace SSLCertificatesInstaller
                 // The path is quoted so names containing spaces reach certutil as one argument.
                 proc.StartInfo.Arguments = " -addstore root \"" + file1 + "\"";
 
-                // GetFiles("certs") returns paths like "certs\name.crt", so element 1 is the bare
-                // file name; a path with more backslashes would be cut short.
-                file = file1.Split('\\')[1];
+                // GetFiles("certs") returns paths like "certs/name.crt" (or "certs\name.crt" on
+                // Windows), so element 1 of the split on the platform's separator is the bare file name.
+                file = file1.Split(Path.DirectorySeparatorChar)[1];
 
                 if (file.EndsWith(".crt") || file.EndsWith(".cer") || file.EndsWith(".der") || file.EndsWith(".pem"))
                 {
