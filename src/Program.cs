@@ -38,13 +38,15 @@ namespace SSLCertificatesInstaller
                 // Windows), so element 1 of the split on the platform's separator is the bare file name.
                 file = file1.Split(Path.DirectorySeparatorChar)[1];
 
-                if (file.EndsWith(".crt") || file.EndsWith(".cer") || file.EndsWith(".der") || file.EndsWith(".pem"))
+                string lower = file.ToLowerInvariant();
+                if (lower.EndsWith(".crt") || lower.EndsWith(".cer") || lower.EndsWith(".der") || lower.EndsWith(".pem"))
                 {
                     proc.Start();
                     // Only the first line of certutil output is read; it reads "root" when the
                     // import succeeds, otherwise it carries the error message.
+                    // The store name may be followed by more text, and a failing certutil may print no line.
                     stdout = proc.StandardOutput.ReadLine();
-                    if (stdout.Equals("root"))
+                    if (stdout != null && stdout.Split(' ')[0].Equals("root"))
                     {
                           Console.WriteLine(file+" imported");
                     }
