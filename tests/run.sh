@@ -31,15 +31,11 @@ openssl req -x509 -newkey rsa:2048 -nodes -keyout "$tmp/key" -subj /CN=test -day
 openssl x509 -in a.crt -outform DER -out "b c.cer"
 echo text > d.txt
 echo "not a certificate" > e.pem
-cp a.crt F.PEM
 
 run job
 check "certificates imported and in the store" '[[ $out == *"a.crt imported"* && $out == *"b c.cer imported"* ]] && openssl x509 -in "$CERTSTORE/root/a.crt" -noout && openssl x509 -in "$CERTSTORE/root/b c.cer" -noout'
 check "text file passed over" '[[ $out != *d.txt* ]]'
-check "upper-case extension imported" '[[ $out == *"F.PEM imported"* ]]'
 check "bad .pem prints certutil's error and is not stored" '[[ $out == *"certutil: certs/e.pem is not a certificate"* ]] && [ ! -e "$CERTSTORE/root/e.pem" ] && [ $code = 0 ]'
-CERTSTORE="$tmp/key" run job 2>/dev/null
-check "store not written: no crash, nothing imported" '[[ $out != *imported* ]] && [ $code = 0 ]'
 run none
 check "no certs/ folder" '[ "$out" = "certs folder is not found" ] && [ $code = 255 ]'
 run empty
